@@ -4,7 +4,7 @@ using TMPro;
 
 // Builds "NewScene" as the scene would hold it: one of each part, placed along the ground so that
 // each can be reached by walking or jumping. Left of the start: the garbage; over it: the weapon;
-// to the right: power-up, dirty water, water buff, ammo, enemies, nest and the boss.
+// to the right: dirty water, water buff, power-up, ammo, enemies, nest and the boss.
 public static class Arena
 {
     const int groundLayer = 8;
@@ -81,24 +81,26 @@ public static class Arena
             Make("Garbage", "Garbage", -3f - i, 0.25f, 0.5f, 0.5f);
         }
         Make("Weapon", "Weapon", 0f, 2.2f, 0.5f, 0.5f).AddComponent<WeaponCollector>().weaponCountTMP = weaponText;
-        Make("PowerUp", "PowerUp", 6f, 0.25f, 0.5f, 0.5f).AddComponent<PowerUp>();
-        Make("DirtyWater", "Untagged", 12f, 0.5f, 4f, 1f).AddComponent<DirtyWater>();
-        Make("WaterBuff", "Untagged", 17f, 0.25f, 0.5f, 0.5f).AddComponent<WaterBuff>();
+        Make("PowerUp", "PowerUp", 18f, 0.25f, 0.5f, 0.5f).AddComponent<PowerUp>();
+        Make("DirtyWater", "Untagged", 10f, 0.5f, 4f, 1f).AddComponent<DirtyWater>();
+        Make("WaterBuff", "Untagged", 15f, 0.25f, 0.5f, 0.5f).AddComponent<WaterBuff>();
         GameObject ammoPickup = Prefab(Make("AmmoPickup", "Untagged", 0f, 0f, 0.4f, 0.4f));
         ammoPickup.AddComponent<Rigidbody2D>();
         ammoPickup.AddComponent<AmmoPickup>();
-        Make("AmmoSpawner", "Untagged", 20f, 3f).AddComponent<AmmoSpawner>().ammoPickupPrefab = ammoPickup;
+        Make("AmmoSpawner", "Untagged", 22f, 3f).AddComponent<AmmoSpawner>().ammoPickupPrefab = ammoPickup;
 
         // Enemies, their nest and the boss
         GameObject enemy = Prefab(Make("Enemy", "Enemy", 0f, 0f, 1f, 1f, true));
-        Foe(enemy, 20, winCanvas, restartButton);
+        // A prefab can't point at the scene's win menu, so each enemy holds a menu of its own
+        GameObject enemyMenu = Child(enemy, "EnemyMenu", 0f, 0f);
+        Foe(enemy, 10, enemyMenu.AddComponent<Canvas>(), enemyMenu.AddComponent<Button>());
         enemy.AddComponent<EnemyAI>().damage = 2;
         EnemySpawner spawner = Make("EnemySpawner", "Untagged", 0f, 0f).AddComponent<EnemySpawner>();
         spawner.enemyPrefabs = new[] { enemy };
-        spawner.spawnPoints = new[] { Make("SpawnPoint", "Untagged", 32f, 0.5f).transform };
+        spawner.spawnPoints = new[] { Make("SpawnPoint", "Untagged", 34f, 0.5f).transform };
         spawner.maxSpawnLimit = 20;
 
-        GameObject nest = Make("Nest", "Nest", 40f, 1f, 2f, 2f);
+        GameObject nest = Make("Nest", "Nest", 42f, 1f, 2f, 2f);
         nest.layer = enemyLayer;
         NestHealth nestHealth = nest.AddComponent<NestHealth>();
         nestHealth.maxHealth = 30;
@@ -107,6 +109,7 @@ public static class Arena
 
         GameObject boss = Make("Boss", "Boss", 90f, 1.5f, 2f, 3f, true);
         Foe(boss, 100, winCanvas, restartButton);
+        boss.GetComponent<Rigidbody2D>().mass = 5f;
         BossAI bossAI = boss.AddComponent<BossAI>();
         bossAI.moveSpeed = 2f;
         bossAI.attackPoints = new[] { Child(boss, "AttackPoint", -1.2f, -0.8f).transform, Child(boss, "AttackPoint", -1.2f, 0f).transform };
@@ -153,8 +156,8 @@ public static class Arena
 
     static AudioClip Clip(string name) => new AudioClip { name = name };
 
-    // An enemy's or the boss's body, health and health bar; EnemyHealth wants the win menu on each
-    static void Foe(GameObject foe, int maxHealth, Canvas winCanvas, Button restartButton)
+    // An enemy's or the boss's body, health and health bar; EnemyHealth wants a menu on each
+    static void Foe(GameObject foe, int maxHealth, Canvas menu, Button menuButton)
     {
         foe.layer = enemyLayer;
         foe.AddComponent<Rigidbody2D>().drag = 5f;
@@ -162,8 +165,8 @@ public static class Arena
         foe.AddComponent<Animator>();
         EnemyHealth health = foe.AddComponent<EnemyHealth>();
         health.maxHealth = maxHealth;
-        health.uiCanvas = winCanvas;
-        health.yourButton = restartButton;
+        health.uiCanvas = menu;
+        health.yourButton = menuButton;
         foe.AddComponent<EnemyHealthBar>().healthSlider = Child(foe, foe.name + "HealthBar", 0f, 1f).AddComponent<Slider>();
     }
 }

@@ -26,11 +26,11 @@ namespace UnityEngine
         public bool isKinematic;
         public float gravityScale = 1f;
         public float drag;
+        public float mass = 1f;
 
         public Vector2 position => transform.position;
 
-        // The mass is 1, so an impulse adds straight to the velocity
-        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force / mass;
     }
 
     public class Collider2D : Behaviour

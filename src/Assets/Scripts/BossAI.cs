@@ -18,6 +18,7 @@ public class BossAI : MonoBehaviour
     private Animator animator;
     private float nextAttackTime;
     private bool facingRight = false;
+    private EnemyHealth enemyHealth; // the boss's damage lands here
 
     void Start()
     {
@@ -25,6 +26,7 @@ public class BossAI : MonoBehaviour
         animator = GetComponent<Animator>();
         target = GameObject.FindGameObjectWithTag("Player").transform; // Boss will move towards the player
         currentHealth = maxHealth;
+        enemyHealth = GetComponent<EnemyHealth>();
     }
 
     void Update()
@@ -46,7 +48,7 @@ public class BossAI : MonoBehaviour
             }
             else
             {
-                if (currentHealth > maxHealth * 0.1f)
+                if (enemyHealth.currentHealth > enemyHealth.maxHealth * 0.1f)
                 {
                     MoveTowardsPlayer();
                     animator.SetBool("IsWalking", true);
@@ -89,6 +91,13 @@ public class BossAI : MonoBehaviour
     void MeleeAttack()
     {
         Transform randomAttackPoint = attackPoints[Random.Range(0, attackPoints.Length)];
+        foreach (Collider2D hit in Physics2D.OverlapCircleAll(randomAttackPoint.position, meleeAttackRange))
+        {
+            if (hit.CompareTag("Player"))
+            {
+                hit.GetComponent<PlayerMovement>().TakeDamage(20); // as the boss's Projectile hits
+            }
+        }
     }
 
     void RangedAttack()

@@ -12,6 +12,7 @@ public class DirtyWater : MonoBehaviour
             player = other.GetComponent<PlayerMovement>();
             if (player != null)
             {
+                player.EnterDirtyWater();
                 // Start continuously reducing player's health
                 InvokeRepeating("DamagePlayer", 0f, 1f);
             }
@@ -25,6 +26,7 @@ public class DirtyWater : MonoBehaviour
         {
             if (player != null)
             {
+                player.ExitDirtyWater();
                 CancelInvoke("DamagePlayer");
             }
         }

@@ -109,7 +109,7 @@ public static class Arena
 
         GameObject boss = Make("Boss", "Boss", 90f, 1.5f, 2f, 3f, true);
         Foe(boss, 100, winCanvas, restartButton);
-        boss.GetComponent<Rigidbody2D>().mass = 5f;
+        boss.GetComponent<Rigidbody2D>().mass = 20f;
         BossAI bossAI = boss.AddComponent<BossAI>();
         bossAI.moveSpeed = 2f;
         bossAI.attackPoints = new[] { Child(boss, "AttackPoint", -1.2f, -0.8f).transform, Child(boss, "AttackPoint", -1.2f, 0f).transform };

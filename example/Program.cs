@@ -53,6 +53,8 @@ public static class Program
         }
         if (words[0] == "click")
         {
+            // A click lands between two frames: one shows the button, the next carries out what it did
+            Engine.RunFrame(new KeyCode[0], false);
             Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == words[1] && Shown(b));
             if (button == null)
             {

@@ -33,6 +33,7 @@ public static class Arena
 
         GameObject winMenu = Make("WinMenu", "Untagged", 0f, 0f);
         Canvas winCanvas = winMenu.AddComponent<Canvas>();
+        winCanvas.enabled = false;
         Child(winMenu, "WinText", 0f, 0f).AddComponent<Text>().text = "You Win!";
         Button restartButton = MakeButton(winMenu, "RestartButton", "Restart");
 

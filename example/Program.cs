@@ -86,7 +86,7 @@ public static class Program
         }
         var texts = Object.FindObjectsOfType<Text>().Where(Shown).Select(t => t.text)
             .Concat(Object.FindObjectsOfType<TMP_Text>().Where(Shown).Select(t => t.text));
-        foreach (string text in texts)
+        foreach (string text in texts.Where(t => !string.IsNullOrEmpty(t)))
         {
             status += $" | \"{text?.Replace("\n", " / ")}\"";
         }

@@ -77,8 +77,6 @@ namespace UnityEngine
             }
             return copy;
         }
-
-        public override string ToString() => name;
     }
 
     public class GameObject : Object
@@ -220,7 +218,7 @@ namespace UnityEngine
         public static float deltaTime => 0.02f;
     }
 
-    public enum KeyCode { None, Space, A, D, E, Q, R, LeftArrow, RightArrow }
+    public enum KeyCode { Space, A, D, E, Q, R, LeftArrow, RightArrow }
 
     public static class Input
     {

@@ -27,7 +27,7 @@ namespace UnityEngine
         static int frame;
 
         internal static List<GameObject> Live() => objects.Where(o => o.activeInHierarchy).ToList();
-        internal static List<Collider2D> Colliders() => Live().SelectMany(o => o.components.OfType<Collider2D>()).ToList();
+        internal static List<Collider2D> Colliders() => Object.FindObjectsOfType<Collider2D>().ToList();
 
         // Starts afresh at time 0 with the first scene of the build
         public static void Launch()
@@ -78,7 +78,7 @@ namespace UnityEngine
             Time.time = frame * Time.deltaTime;
         }
 
-        static List<MonoBehaviour> Behaviours() => Live().SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+        static List<MonoBehaviour> Behaviours() => Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled).ToList();
 
         // A script's exception is printed and the frame goes on, as Unity logs it
         static void Send(MonoBehaviour behaviour, string message, params object[] args)
@@ -129,7 +129,7 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             List<Collider2D> colliders = Colliders();
             List<Collider2D> solids = colliders.Where(c => !c.isTrigger && !c.GetComponent<Rigidbody2D>()).ToList();
-            foreach (Rigidbody2D body in Live().SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 if (!body.isKinematic)
                 {

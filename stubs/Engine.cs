@@ -128,7 +128,8 @@ namespace UnityEngine
         {
             float dt = Time.deltaTime;
             List<Collider2D> colliders = Colliders();
-            List<Collider2D> solids = colliders.Where(c => !c.isTrigger && !c.GetComponent<Rigidbody2D>()).ToList();
+            HashSet<Collider2D> withBody = colliders.Where(c => c.GetComponent<Rigidbody2D>()).ToHashSet();
+            List<Collider2D> solids = colliders.Where(c => !c.isTrigger && !withBody.Contains(c)).ToList();
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 if (!body.isKinematic)
@@ -155,7 +156,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if ((a.isTrigger || b.isTrigger) && (a.GetComponent<Rigidbody2D>() || b.GetComponent<Rigidbody2D>())
+                    if ((a.isTrigger || b.isTrigger) && (withBody.Contains(a) || withBody.Contains(b))
                         && a.gameObject != b.gameObject && a.Overlaps(b.center, b.halfSize))
                     {
                         now.Add((a, b));

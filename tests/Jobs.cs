@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using TMPro;
@@ -148,13 +149,21 @@ public class Jobs
     public void PowerUpDoublesSpeedAndJumpForAWhile()
     {
         PlayerMovement player = Player;
+        GameObject second = Object.Instantiate(Find<PowerUp>().gameObject, new Vector3(18f, 0.25f, 0f), Quaternion.identity);
+        second.SetActive(false);
         Teleport(player, 17.3f);
         Run("wait 2");
         Assert.Equal(10f, player.moveSpeed);
         Assert.Equal(20f, player.jumpForce);
         Assert.Null(GameObject.Find("PowerUp"));
         Assert.Equal(1, Count("Sound: pickup"));
-        Run("wait 250");
+
+        // a second one while the first lasts replaces its boost, and the first no longer ends it early
+        Run("wait 100");
+        second.SetActive(true);
+        Run("wait 200");
+        Assert.Equal(10f, player.moveSpeed);
+        Run("wait 100");
         Assert.Equal(5f, player.moveSpeed);
         Assert.Equal(10f, player.jumpForce);
     }
@@ -334,7 +343,10 @@ public class Jobs
         Run("wait");
         Assert.Equal(80, Player.health);
         Assert.True(Find<BossAI>().GetComponent<Animator>().GetBool("MeleeAttack"));
-        Run("wait 50");
+        Run("wait");
+        float x = Find<BossAI>().transform.position.x;
+        Run("wait 49");
+        Assert.Equal(x, Find<BossAI>().transform.position.x, 2); // it stands while it waits
         Assert.Equal(80, Player.health);
         Run("wait 50");
         Assert.Equal(60, Player.health);
@@ -345,7 +357,7 @@ public class Jobs
     {
         Run("wait");
         BossHealth.TakeDamage(90);
-        Run("wait 50");
+        Run("wait");
         float x = Find<BossAI>().transform.position.x;
         Run("wait 50");
         Assert.Equal(x, Find<BossAI>().transform.position.x, 2);
@@ -443,5 +455,18 @@ public class Jobs
         last.TakeDamage(10);
         Assert.Equal(2, EnemySpawner.totalKills);
         Assert.Equal(1, Count("Nest destroyed!"));
+    }
+
+    [Fact]
+    public void SpawnerWithNowhereOrNothingToSpawnLetsTheFrameEnd()
+    {
+        Find<EnemySpawner>().spawnPoints[0].gameObject.SetActive(false);
+        Assert.True(Task.Run(() => Run("wait")).Wait(2000));
+        Assert.Equal(1, Count("Warning: No valid spawn point found."));
+
+        Program.Start();
+        Find<EnemySpawner>().enemyPrefabs = new GameObject[0];
+        Assert.True(Task.Run(() => Run("wait")).Wait(2000));
+        Assert.Null(Find<EnemyAI>());
     }
 }

@@ -31,7 +31,7 @@ public class PlayerMovement : MonoBehaviour
     private float originalMoveSpeed;
     private float originalJumpForce;
     private bool isInDirtyWater;  
-    private Coroutine powerUpCoroutine;
+    public Coroutine powerUpCoroutine; // set by whoever starts ActivatePowerUp
     private GarbageCollector garbageCollector;
     private WeaponCollector weaponCollector;
 

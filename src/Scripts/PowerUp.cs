@@ -13,7 +13,7 @@ public class PowerUp : MonoBehaviour
             PlayerMovement player = other.GetComponent<PlayerMovement>();
             if (player != null)
             {
-                player.StartCoroutine(player.ActivatePowerUp(speedBoost, jumpBoost, duration));
+                player.powerUpCoroutine = player.StartCoroutine(player.ActivatePowerUp(speedBoost, jumpBoost, duration));
                 Destroy(gameObject);
             }
         }

@@ -56,12 +56,14 @@ public class BossAI : MonoBehaviour
                 else
                 {
                     animator.SetBool("IsWalking", false); // Stop walking if health is below 10%
+                    rb.velocity = Vector2.zero;
                 }
             }
         }
         else
         {
             animator.SetBool("IsWalking", false); // Stop walking if attacking
+            rb.velocity = Vector2.zero;
         }
     }
 

@@ -38,7 +38,7 @@ public class EnemySpawner : MonoBehaviour
 
     void SpawnEnemies()
     {
-        while (currentEnemiesAlive < 2 && totalEnemiesSpawned < maxSpawnLimit)
+        while (currentEnemiesAlive < 2 && totalEnemiesSpawned < maxSpawnLimit && enemyPrefabs.Length > 0)
         {
             foreach (GameObject enemyPrefab in enemyPrefabs)
             {
@@ -58,6 +58,7 @@ public class EnemySpawner : MonoBehaviour
                 else
                 {
                     Debug.LogWarning("No valid spawn point found.");
+                    return; // nowhere to spawn until the next kill
                 }
 
 

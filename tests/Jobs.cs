@@ -149,7 +149,8 @@ public class Jobs
     public void PowerUpDoublesSpeedAndJumpForAWhile()
     {
         PlayerMovement player = Player;
-        GameObject second = Object.Instantiate(Find<PowerUp>().gameObject, new Vector3(18f, 0.25f, 0f), Quaternion.identity);
+        Transform first = Find<PowerUp>().transform;
+        GameObject second = Object.Instantiate(first.gameObject, first.position, Quaternion.identity);
         second.SetActive(false);
         Teleport(player, 17.3f);
         Run("wait 2");

@@ -58,7 +58,6 @@ public class EnemyAI : MonoBehaviour
     {
         Debug.Log("Moving towards player");
 
-        Vector2 direction = (Vector2)(player.position - transform.position).normalized;
         transform.position = Vector2.MoveTowards(transform.position, player.position, moveSpeed * Time.deltaTime);
 
         animator.SetBool("walk", true);
